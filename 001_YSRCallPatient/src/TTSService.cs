@@ -16,6 +16,11 @@ public partial class TTSServices : System.Web.Services.Protocols.SoapHttpClientP
     private System.Threading.SendOrPostCallback DownloadSpeechStreamOperationCompleted;
     
     /// <remarks/>
+    public TTSServices() {
+        this.Url = System.Configuration.ConfigurationManager.AppSettings["TTSServicesUrl"];
+    }
+    
+    /// <remarks/>
     public event DownloadSpeechStreamCompletedEventHandler DownloadSpeechStreamCompleted;
 
     /// <remarks/>

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.IO;
 using System.Threading;
+using System.Configuration;
 
 using NorlaDor.Utilities.Logging;
 using Ionic.Zip;
@@ -220,7 +221,7 @@ namespace NorlaDor.Media.Receiver
         /// <returns></returns>
         private string DecompressMessage(byte[] bytes)
         {
-            ZipFile zip = ZipFile.Read(bytes);
+            ZipFile zip = ZipFile.Read(new MemoryStream(bytes));
             MemoryStream ms = new MemoryStream();
             string fileName = string.Empty;
             foreach (ZipEntry zen in zip.Entries)
@@ -317,7 +318,7 @@ namespace NorlaDor.Media.Receiver
                 //Zip파일 압축될 때 이벤트 핸들러 형태 등록
                 zip.SaveProgress += new EventHandler<SaveProgressEventArgs>(SendDataSaveProgress);
                 //Zip파일 내부에 텍스트 파일로 압축이 시작한다.
-                zip.AddEntry("123.txt", string.Empty, Encoding.UTF8.GetBytes(Message));
+                zip.AddEntry("123.txt", Encoding.UTF8.GetBytes(Message));
                 //스트림에 압축 파일 기록
                 zip.Save(ms);
             }
@@ -337,8 +338,8 @@ namespace NorlaDor.Media.Receiver
                 UDPSender.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 
 
-                //브로드 캐스팅으로 전송
-                IPEndPoint LocalEP = new IPEndPoint(IPAddress.Broadcast, Port);
+                //App.config 의 UDPSendAddress 로 전송 (병원 네트워크에서는 브로드캐스트 255.255.255.255)
+                IPEndPoint LocalEP = new IPEndPoint(IPAddress.Parse(ConfigurationManager.AppSettings["UDPSendAddress"]), Port);
 
                 Byte[] SendBytes = ms.ToArray();
 

@@ -6,9 +6,6 @@ using System.Diagnostics;
 using System.Media;
 using CSCore;
 using CSCore.CoreAudioAPI;
-using CSCore.Codecs;
-using CSCore.SoundOut;
-using CSCore.Win32;
 using System.Runtime.InteropServices; // DLL support
 using System.Data.Odbc;
 
