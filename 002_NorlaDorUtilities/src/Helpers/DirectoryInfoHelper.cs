@@ -179,8 +179,8 @@ namespace NorlaDor.Utilities.Helpers
 			// subfolder holding a 50-byte file gives 150.
 			long length = 0;
 
-			src.GetFiles().ForEach(file => length += file.Exists ? file.Length : 0);
-			src.GetDirectories().ForEach(dir => length += dir.Exists ? dir.GetSize() : 0);
+			src.GetFiles().ForEach(file => { length += file.Exists ? file.Length : 0; });
+			src.GetDirectories().ForEach(dir => { length += dir.Exists ? dir.GetSize() : 0; });
 
 			return length;
 		}

@@ -48,7 +48,7 @@ namespace NorlaDor.Utilities.Helpers
 				var target = item.Target as ISynchronizeInvoke;
 				if (target != null && target.InvokeRequired)
 				{
-					target.Invoke(handler, new object[] { sender, e });
+					target.Invoke(item, new object[] { sender, e });
 				}
 				else
 				{

@@ -264,6 +264,7 @@ namespace NorlaDor.Utilities.Helpers
 
         public static void WriteLine(this object src)
         {
+            Console.WriteLine(src);
         }
     }
 }
