@@ -17,7 +17,10 @@ public partial class TTSServices : System.Web.Services.Protocols.SoapHttpClientP
     
     /// <remarks/>
     public TTSServices() {
-        this.Url = System.Configuration.ConfigurationManager.AppSettings["TTSServicesUrl"];
+        string urlSetting = System.Configuration.ConfigurationManager.AppSettings["TTSServicesUrl"];
+        if ((urlSetting != null)) {
+            this.Url = urlSetting;
+        }
     }
     
     /// <remarks/>

@@ -8,6 +8,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <time.h>
+#include "waveformat.h"
 
 #define WOM_DONE 0x3BD
 #define WHDR_DONE 0x01
@@ -25,18 +26,6 @@ typedef struct {
     void *lpNext;
     intptr_t reserved;
 } WAVEHDR;
-
-#pragma pack(push, 2)
-typedef struct {
-    uint16_t wFormatTag;
-    uint16_t nChannels;
-    uint32_t nSamplesPerSec;
-    uint32_t nAvgBytesPerSec;
-    uint16_t nBlockAlign;
-    uint16_t wBitsPerSample;
-    uint16_t cbSize;
-} WAVEFORMATEX;
-#pragma pack(pop)
 
 typedef void (*wave_callback)(void *hwo, uint32_t msg, intptr_t instance, WAVEHDR *hdr, intptr_t reserved);
 

@@ -3,7 +3,8 @@ namespace NorlaDor.Utilities.Helpers
     public static class StringHelper
     {
         /// <summary>
-        /// prefix 로 시작하지 않으면 앞에 붙여 반환합니다. ".txt" and "txt" both give ".txt" for ".".
+        /// src 가 prefix 로 시작하지 않으면 prefix 를 앞에 붙여 반환합니다. For ".", "txt" and ".txt"
+        /// both give ".txt".
         /// </summary>
         public static string EnsureStartsWith(this string src, string prefix)
             => src.StartsWith(prefix) ? src : prefix + src;
