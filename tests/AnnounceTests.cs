@@ -42,9 +42,9 @@ namespace NorlaDor.Tests
             Environment.SetEnvironmentVariable("AUDIO_SESSIONS", null);
         }
 
-        internal static void Run(string file, string arguments, string workingDirectory = null)
+        static void Run(string file, string arguments, string workingDirectory)
         {
-            var info = new ProcessStartInfo(file, arguments) { UseShellExecute = false, WorkingDirectory = workingDirectory ?? Base };
+            var info = new ProcessStartInfo(file, arguments) { UseShellExecute = false, WorkingDirectory = workingDirectory };
             using (var process = Process.Start(info))
             {
                 process.WaitForExit();
@@ -55,7 +55,7 @@ namespace NorlaDor.Tests
         /// <summary>
         /// A WAV of a tone: 16-bit mono PCM at 22050 Hz.
         /// </summary>
-        internal static string Tone(string path, int hz, int milliseconds)
+        static string Tone(string path, int hz, int milliseconds)
         {
             int samples = 22050 * milliseconds / 1000;
             using (var w = new BinaryWriter(File.Create(path)))
@@ -73,7 +73,7 @@ namespace NorlaDor.Tests
         /// <summary>
         /// Where the clip's samples begin in what was played, or -1.
         /// </summary>
-        internal static int IndexIn(byte[] played, string wav, int from = 0)
+        static int IndexIn(byte[] played, string wav, int from = 0)
         {
             byte[] data = File.ReadAllBytes(wav);
             int length = Math.Min(2000, data.Length - 44);
