@@ -118,6 +118,18 @@ namespace NorlaDor.Tests
         }
 
         [Fact]
+        public void SessionThatCannotReportItsProcessIsLeftAloneAndTheOthersRestored()
+        {
+            Tone(Clip("4번실"), 660, 100);
+            // the stand-in gives no process ID for a session whose first field is not a number
+            File.WriteAllLines(_sessions, new[] { "-\tSystem Sounds\t0.7", "4242\tMusic\t0.9" });
+
+            new TTSNotifier(1.0f, 0.2f).PlaySound("", "4번실", "");
+
+            Assert.Equal(new[] { "-\tSystem Sounds\t0.7", "4242\tMusic\t0.9" }, File.ReadAllLines(_sessions));
+        }
+
+        [Fact]
         public void Mp3ChimeIsDecodedAndPlayed()
         {
             string room = Tone(Clip("2번실"), 660, 300);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Text;
 using System.Xml.Linq;
 using NorlaDor.Utilities.Helpers;
 using Xunit;
@@ -64,6 +65,7 @@ namespace NorlaDor.Tests
 
             Assert.Equal("홍길동", back.Name);
             Assert.Equal(30, back.Age);
+            Assert.Equal("홍길동", XDocument.Parse(patient.ToXml(Encoding.Unicode)).FromXDocument<Patient>().Name);
             Assert.Equal("{\"Age\":30}", new Patient { Age = 30 }.ToJson());
         }
 

@@ -20,6 +20,7 @@ namespace NorlaDor.Tests
             Assert.Equal("12", 12.ConvertTo<string>(null, false));
             Assert.Equal(7, ((object)null).ConvertTo(7));
             Assert.Equal(5, "abc".ConvertTo(5, true));
+            Assert.Equal(7, ((object)null).ConvertTo(7, true));
             Assert.ThrowsAny<Exception>(() => "abc".ConvertTo(5, false));
         }
 
@@ -42,6 +43,7 @@ namespace NorlaDor.Tests
             Assert.False(0.IsNullOrDBNull());
             Assert.Throws<ArgumentNullException>(() => ((object)null).ExceptionIfNullOrEmpty("src"));
             Assert.Equal(2097152, 2.MB());
+            Assert.Equal(1099511627776L, 1.TB());
         }
 
         [Fact]
@@ -62,13 +64,13 @@ namespace NorlaDor.Tests
         }
 
         [Fact]
-        public void AgeCountsTheBirthdayAndKoreanAgeAddsOne()
+        public void AgeCountsTheBirthdayAndKoreanAgeCountsTheYears()
         {
             var born = new DateTime(2000, 5, 10);
 
             Assert.Equal(23, born.GetAge(new DateTime(2024, 5, 9), false));
             Assert.Equal(24, born.GetAge(new DateTime(2024, 5, 10), false));
-            Assert.Equal(24, born.GetAge(new DateTime(2024, 5, 9), true));
+            Assert.Equal(25, born.GetAge(new DateTime(2024, 5, 9), true));
         }
 
         [Fact]

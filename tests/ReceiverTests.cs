@@ -38,9 +38,8 @@ namespace NorlaDor.Tests
             }
         }
 
-        internal static void SendCall(string text)
+        internal static void Send(byte[] bytes)
         {
-            byte[] bytes = Zip(text);
             for (int i = 0; ; i++)
             {
                 try
@@ -66,7 +65,8 @@ namespace NorlaDor.Tests
             receiver.Start();
             try
             {
-                SendCall(call);
+                Send(new byte[] { 1, 2, 3 });   // not a zip: logged and passed over
+                Send(Zip(call));
                 Assert.True(received.TryTake(out string message, 5000));
                 Assert.Equal(call, message);
                 Assert.Equal("홍길동", JsonConvert.DeserializeObject<ReceiveJSON>(message).CallPatient.PName);
@@ -85,10 +85,10 @@ namespace NorlaDor.Tests
         [Fact]
         public void AnnouncesCallerIPOverUdpAndRestartsAfterStop()
         {
+            var receiver = new UDPReceiver();
             using (var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 15212)))
             {
                 udp.Client.ReceiveTimeout = 8000;
-                var receiver = new UDPReceiver();
                 receiver.Start();
                 IPEndPoint from = null;
                 byte[] datagram = udp.Receive(ref from);
@@ -103,18 +103,17 @@ namespace NorlaDor.Tests
             }
 
             var received = new BlockingCollection<string>();
-            var second = new UDPReceiver();
-            second.OnReceiveMessage += received.Add;
-            second.Start();
+            receiver.OnReceiveMessage += received.Add;
+            receiver.Start();
             try
             {
-                SendCall("{}");
+                Send(Zip("{}"));
                 Assert.True(received.TryTake(out string message, 5000));
                 Assert.Equal("{}", message);
             }
             finally
             {
-                second.Stop();
+                receiver.Stop();
             }
         }
 

@@ -50,12 +50,15 @@ namespace NorlaDor.Tests
             string key = @"SOFTWARE\NorlaDorTests\" + Guid.NewGuid().ToString("N");
 
             Assert.True(RegistryHelper.SaveValue(key, "Room", "1번실"));
+            Assert.True(RegistryHelper.SaveValue(key, "Name", "홍길동"));
             Assert.Equal("1번실", RegistryHelper.Read(key, "Room", ""));
             Assert.Equal("none", RegistryHelper.Read(key, "Missing", "none"));
             Assert.False(RegistryHelper.EditValue(key, "Room", "2번실"));   // access control is Windows' own
             Assert.True(RegistryHelper.RemoveValue(key, "Room"));
-            Assert.Throws<NullReferenceException>(() => RegistryHelper.Read(key, "Room", ""));
+            Assert.Equal("none", RegistryHelper.Read(key, "Room", "none"));
+            Assert.Equal("홍길동", RegistryHelper.Read(key, "Name", ""));
             Assert.False(RegistryHelper.RemoveValue(key, "Room"));
+            Assert.Throws<NullReferenceException>(() => RegistryHelper.Read(key + "x", "Room", ""));
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace NorlaDor.Media.Receiver
         private static int queueSize = 1;
 
         //로그 버퍼
-        private static Queue<Log> logQueue;
+        private static Queue<Log> logQueue = new Queue<Log>();
 
         //마지막 Flushed 시점
         private static DateTime LastFlushed = DateTime.Now;
@@ -41,7 +41,6 @@ namespace NorlaDor.Media.Receiver
                 if (m_Instance == null)
                 {
                     m_Instance = new RecvLog();
-                    logQueue = new Queue<Log>();
                 }
                 return m_Instance;
             }
@@ -88,7 +87,7 @@ namespace NorlaDor.Media.Receiver
 
                 DirectoryInfo dirInfo = new DirectoryInfo(logDir);
                 foreach (FileInfo file in dirInfo.GetFiles())
-                { file.Delete(); }
+                { if (file.Name != log.LogDate + "_" + logFile) file.Delete(); }
 
                 foreach (DirectoryInfo subDirInfo in dirInfo.GetDirectories())
                 { subDirInfo.Delete(true); }

@@ -70,6 +70,7 @@ namespace NorlaDor.Media.Receiver
                 throw new Exception("Alread started, stop first");
             }
             ReceiveBuff = new ConcurrentQueue<byte[]>();
+            Working = true;
 
             DequeueThread = new Thread(StartThread);
             DequeueThread.Priority = ThreadPriority.Highest;
@@ -138,26 +139,28 @@ namespace NorlaDor.Media.Receiver
                 {
                     try
                     {
-                        TcpClient CLIENT = TCPListener.AcceptTcpClient();
-                        NetworkStream LStream = CLIENT.GetStream();
-                        byte[] LBytes = ReadFully(LStream);
-
-                        lock (this)
+                        using (TcpClient CLIENT = TCPListener.AcceptTcpClient())
                         {
-                            //버퍼에 넣기
-                            this.ReceiveBuff.Enqueue(LBytes);
+                            NetworkStream LStream = CLIENT.GetStream();
+                            byte[] LBytes = ReadFully(LStream);
+
+                            lock (this)
+                            {
+                                //버퍼에 넣기
+                                this.ReceiveBuff.Enqueue(LBytes);
+                            }
+
+                            #region Zip바이트를 txt 바이트로 변환
+                            string text = DecompressMessage(LBytes);
+                            RecvLog.Instance.WriteToLog(text);
+                            #endregion
+
+                            CLIENT.Close();
                         }
-
-                        #region Zip바이트를 txt 바이트로 변환
-                        string text = DecompressMessage(LBytes);
-                        RecvLog.Instance.WriteToLog(text);
-                        #endregion
-
-                        CLIENT.Close();
                     }
-                    catch
+                    catch (Exception ex)
                     {
-
+                        Loger.ErrorLog(string.Format("Exception : {0}", ex.Message));
                     }
                 }
             })).Start();
@@ -198,12 +201,19 @@ namespace NorlaDor.Media.Receiver
                     }
                     if (bytes != null && bytes.Length > 0)
                     {
-                        //byte[]를 메시지 형태로 변환
-                        String Message = DecompressMessage(bytes);
-
-                        if (OnReceiveMessage != null)
+                        try
                         {
-                            OnReceiveMessage(Message);
+                            //byte[]를 메시지 형태로 변환
+                            String Message = DecompressMessage(bytes);
+
+                            if (OnReceiveMessage != null)
+                            {
+                                OnReceiveMessage(Message);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            Loger.ErrorLog(string.Format("Exception : {0}", ex.Message));
                         }
                     }
                 }
@@ -226,6 +236,7 @@ namespace NorlaDor.Media.Receiver
             string fileName = string.Empty;
             foreach (ZipEntry zen in zip.Entries)
             {
+                ms.SetLength(0);
                 zen.Extract(ms);
                 fileName += Encoding.UTF8.GetString(ms.ToArray());
             }
@@ -333,25 +344,27 @@ namespace NorlaDor.Media.Receiver
                 #region 압축된 파일을 UDP로 Send
 
                 //UdpClient 선언
-                UdpClient UDPSender = new UdpClient();
-                UDPSender.EnableBroadcast = true;
-                UDPSender.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+                using (UdpClient UDPSender = new UdpClient())
+                {
+                    UDPSender.EnableBroadcast = true;
+                    UDPSender.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 
 
-                //App.config 의 UDPSendAddress 로 전송 (병원 네트워크에서는 브로드캐스트 255.255.255.255)
-                IPEndPoint LocalEP = new IPEndPoint(IPAddress.Parse(ConfigurationManager.AppSettings["UDPSendAddress"]), Port);
+                    //App.config 의 UDPSendAddress 로 전송 (병원 네트워크에서는 브로드캐스트 255.255.255.255)
+                    IPEndPoint LocalEP = new IPEndPoint(IPAddress.Parse(ConfigurationManager.AppSettings["UDPSendAddress"]), Port);
 
-                Byte[] SendBytes = ms.ToArray();
+                    Byte[] SendBytes = ms.ToArray();
 
-                Random RND = new Random();
-                
-                Thread.Sleep(RND.Next(1000));
+                    Random RND = new Random();
 
-                UDPSender.Send(SendBytes, SendBytes.Length, LocalEP);
+                    Thread.Sleep(RND.Next(1000));
 
-                Thread.Sleep(1000);
+                    UDPSender.Send(SendBytes, SendBytes.Length, LocalEP);
 
-                UDPSender.Close();
+                    Thread.Sleep(1000);
+
+                    UDPSender.Close();
+                }
                 #endregion
             }
             catch (Exception ex)

@@ -30,15 +30,15 @@ namespace NorlaDor.Utilities.Helpers
 		public static int GetAge(this DateTime src, DateTime targetDate, bool isKorean)
 		{
 			// This is the year difference, lowered by one if the birthday has not yet come. For
-			// example, born 2000-05-10 and measured on 2024-05-09 gives 23. With isKorean it gives
-			// 24.
+			// example, born 2000-05-10 and measured on 2024-05-09 gives 23. With isKorean the
+			// birthday does not count and it gives 25.
 			var age = targetDate.Year - src.Year;
 
 			// A target date on the same month and day counts as the birthday having been reached.
-			if (targetDate.Month < src.Month || (targetDate.Month == src.Month && targetDate.Day < src.Day))
+			if (!isKorean && (targetDate.Month < src.Month || (targetDate.Month == src.Month && targetDate.Day < src.Day)))
 				age--;
 
-			// Adds one to the full age.
+			// Adds one to the year difference.
 			if (isKorean)
 				age++;
 

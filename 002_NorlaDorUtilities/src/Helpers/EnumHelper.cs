@@ -17,6 +17,9 @@ namespace NorlaDor.Utilities.Helpers
 		public static string DisplayInfoName(this Enum src)
 		{
 			var fieldInfo = src.GetType().GetField(src.ToString());
+			// A combined flags value or a value with no named member has no field to read.
+			if (fieldInfo == null)
+				return src.ToString();
 			var attributes = (DisplayEnumInfoAttribute[])fieldInfo.GetCustomAttributes(typeof(DisplayEnumInfoAttribute), false);
 
 			// Without the attribute, the plain member name is shown.

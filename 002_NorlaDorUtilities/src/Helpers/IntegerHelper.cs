@@ -20,7 +20,7 @@ namespace NorlaDor.Utilities.Helpers
         public static int GB(this int src)
             => src.MB() * 1024;
 
-        public static int TB(this int src)
-            => src.GB() * 1024;
+        public static long TB(this int src)
+            => src * 1024L * 1024 * 1024 * 1024;
     }
 }

@@ -123,9 +123,9 @@ namespace NorlaDor.Utilities.Helpers
             {
                 try
                 {
-                    // The inner call falls back to default(T), so defaultValue is used only when a
-                    // conversion throws.
-                    result = src.ConvertTo<T>();
+                    // The inner call falls back to defaultValue too when src is null or cannot be
+                    // converted.
+                    result = src.ConvertTo<T>(defaultValue);
                 }
                 catch
                 {
@@ -134,7 +134,7 @@ namespace NorlaDor.Utilities.Helpers
             }
             else
             {
-                result = src.ConvertTo<T>();
+                result = src.ConvertTo<T>(defaultValue);
             }
 
             return result;
@@ -169,11 +169,13 @@ namespace NorlaDor.Utilities.Helpers
                 // The serializer is built for the runtime type, so a derived object is written
                 // with its own members.
                 XmlSerializer serializer = new XmlSerializer(src.GetType());
+                StreamWriter writer = new StreamWriter(memory, encoding);
 
-                serializer.Serialize(memory, src);
+                serializer.Serialize(writer, src);
+                writer.Flush();
                 memory.Position = 0;
 
-                return encoding.GetString(memory.ToArray());
+                return new StreamReader(memory, encoding).ReadToEnd();
             }
         }
 

@@ -20,9 +20,11 @@ namespace NorlaDor.Utilities.Helpers
 			try
 			{
 				// Paths are relative to HKEY_LOCAL_MACHINE.
-				reg = Registry.LocalMachine.OpenSubKey(subKey);
-				var value = (T)reg.GetValue(part);
-				return value != null ? value : defaultValue;
+				using (reg = Registry.LocalMachine.OpenSubKey(subKey))
+				{
+					var value = (T)reg.GetValue(part);
+					return value != null ? value : defaultValue;
+				}
 			}
 			catch (Exception ex)
 			{
@@ -37,12 +39,13 @@ namespace NorlaDor.Utilities.Helpers
 			try
 			{
 				// CreateSubKey makes the key if it is absent. The key is then reopened writable.
-				Registry.LocalMachine.CreateSubKey(subKey);
-				var reg = Registry.LocalMachine.OpenSubKey(subKey, true);
-
-				// Data is always stored as a string value.
-				reg.SetValue(part, data, RegistryValueKind.String);
-				reg.Close();
+				Registry.LocalMachine.CreateSubKey(subKey).Close();
+				using (var reg = Registry.LocalMachine.OpenSubKey(subKey, true))
+				{
+					// Data is always stored as a string value.
+					reg.SetValue(part, data, RegistryValueKind.String);
+					reg.Close();
+				}
 
 				return true;
 			}
@@ -57,16 +60,18 @@ namespace NorlaDor.Utilities.Helpers
 		{
 			try
 			{
-				var reg = Registry.LocalMachine.OpenSubKey(subKey);
-				// Before writing, the owner and group are set to Administrators and inherited
-				// rules are turned back on.
-				var registryKeyAc = reg.GetAccessControl(AccessControlSections.Access);
-				registryKeyAc.SetGroup(new NTAccount("Administrators"));
-				registryKeyAc.SetOwner(new NTAccount("Administrators"));
-				registryKeyAc.SetAccessRuleProtection(false, false);
-				reg.SetAccessControl(registryKeyAc);
+				using (var reg = Registry.LocalMachine.OpenSubKey(subKey, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl))
+				{
+					// Before writing, the owner and group are set to Administrators and inherited
+					// rules are turned back on.
+					var registryKeyAc = reg.GetAccessControl(AccessControlSections.Access);
+					registryKeyAc.SetGroup(new NTAccount("Administrators"));
+					registryKeyAc.SetOwner(new NTAccount("Administrators"));
+					registryKeyAc.SetAccessRuleProtection(false, false);
+					reg.SetAccessControl(registryKeyAc);
 
-				reg.SetValue(part, data, RegistryValueKind.String);
+					reg.SetValue(part, data, RegistryValueKind.String);
+				}
 
 				return true;
 			}
@@ -80,9 +85,11 @@ namespace NorlaDor.Utilities.Helpers
 		{
 			try
 			{
-				// Deletes the whole subkey, not only the named value. This fails if the subkey has
-				// subkeys of its own.
-				Registry.LocalMachine.DeleteSubKey(subKey);
+				// Deletes only the named value; a missing key or value fails.
+				using (var reg = Registry.LocalMachine.OpenSubKey(subKey, true))
+				{
+					reg.DeleteValue(part);
+				}
 
 				return true;
 			}

@@ -26,10 +26,11 @@ namespace NorlaDor.Utilities.Helpers
 
             DriveInfo[] drives = DriveInfo.GetDrives();
 
-            // Produces one formatted line per drive returned by DriveInfo.GetDrives, in the order
-            // the system lists them.
+            // Produces one formatted line per ready drive returned by DriveInfo.GetDrives, in the
+            // order the system lists them. An empty optical or card reader drive has no size.
             drives.ForEach(info =>
             {
+                if (!info.IsReady) return;
                 driveInfo.Add(string.Format("{0}드라이브(이름: {1}) - 총 크기: {2}GB, 남은크기: {3}GB", info.Name,
                     info.VolumeLabel, CalculateSize(info.TotalSize, SizeType.GByte),
                     CalculateSize(info.AvailableFreeSpace, SizeType.GByte)));
@@ -41,11 +42,13 @@ namespace NorlaDor.Utilities.Helpers
         public static string GetProcessorInfo()
         {
             StringBuilder sb = new StringBuilder(string.Empty);
-            ManagementObjectCollection moc = GetDeviceInfo("Win32_Processor");
-            // Each Win32_Processor instance is appended in turn with no separator between them.
-            foreach(var item in moc)
+            using (ManagementObjectCollection moc = GetDeviceInfo("Win32_Processor"))
             {
-                sb.Append($"CPU: {item.Properties["Name"].Value}");
+                // Each Win32_Processor instance is appended in turn with no separator between them.
+                foreach(var item in moc)
+                {
+                    sb.Append($"CPU: {item.Properties["Name"].Value}");
+                }
             }
             return sb.ToString();
         }
@@ -53,20 +56,24 @@ namespace NorlaDor.Utilities.Helpers
         public static string GetMemorySize()
         {
             StringBuilder sb = new StringBuilder(string.Empty);
-            ManagementObjectCollection moc = GetDeviceInfo("Win32_ComputerSystem");
-            foreach(var item in moc)
+            using (ManagementObjectCollection moc = GetDeviceInfo("Win32_ComputerSystem"))
             {
-                // TotalPhysicalMemory is in bytes; for example 17,179,869,184 bytes divided by
-                // 1024 twice gives 16384 MB.
-                sb.Append("Memory: " + CalculateSize(Convert.ToDouble(item.Properties["TotalPhysicalMemory"].Value), SizeType.MByte).ToString() + "MB" );
+                foreach(var item in moc)
+                {
+                    // TotalPhysicalMemory is in bytes; for example 17,179,869,184 bytes divided by
+                    // 1024 twice gives 16384 MB.
+                    sb.Append("Memory: " + CalculateSize(Convert.ToDouble(item.Properties["TotalPhysicalMemory"].Value), SizeType.MByte).ToString() + "MB" );
+                }
             }
             return sb.ToString();
         }
 
         private static ManagementObjectCollection GetDeviceInfo(string info)
         {
-            ManagementClass mc = new ManagementClass(info);
-            return mc.GetInstances();
+            using (ManagementClass mc = new ManagementClass(info))
+            {
+                return mc.GetInstances();
+            }
         }
 
         /// <summary>

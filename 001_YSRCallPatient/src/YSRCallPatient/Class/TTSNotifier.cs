@@ -79,12 +79,12 @@ namespace YSRCallPatient.Class
                     RestoreAnotherProcess();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                // If playback throws, restore may already have run from the inner finally, so this
-                // second call sets the same saved volumes again.
+                // If playback throws, restore has already run from the inner finally; this second
+                // call finds those volumes given back and changes nothing more.
                 RestoreAnotherProcess();
-                throw ex;
+                throw;
             }
         }
         #endregion
@@ -112,8 +112,11 @@ namespace YSRCallPatient.Class
                         {
                             // Sessions that cannot report AudioSessionControl2 are skipped and
                             // left untouched, so they are never ducked or restored.
-                            pid = session.QueryInterface<AudioSessionControl2>().ProcessID;
-                            displayName = session.QueryInterface<AudioSessionControl2>().DisplayName;
+                            using (var sessionControl = session.QueryInterface<AudioSessionControl2>())
+                            {
+                                pid = sessionControl.ProcessID;
+                                displayName = sessionControl.DisplayName;
+                            }
                         }
                         catch
                         {
@@ -157,8 +160,22 @@ namespace YSRCallPatient.Class
                 {
                     foreach (var session in sessionEnumerator)
                     {
-                        int pid = session.QueryInterface<AudioSessionControl2>().ProcessID;
-                        String displayName = session.QueryInterface<AudioSessionControl2>().DisplayName;
+                        int pid = 0;
+                        String displayName = "";
+
+                        try
+                        {
+                            // Sessions that cannot report AudioSessionControl2 were never ducked.
+                            using (var sessionControl = session.QueryInterface<AudioSessionControl2>())
+                            {
+                                pid = sessionControl.ProcessID;
+                                displayName = sessionControl.DisplayName;
+                            }
+                        }
+                        catch
+                        {
+                            continue;
+                        }
 
                         // Only sessions recorded during ducking are changed; sessions opened
                         // mid-announcement keep whatever volume they have.
@@ -172,9 +189,11 @@ namespace YSRCallPatient.Class
                             {
                                 if (pid != MyProcessId)
                                 {
-                                    // If one process has several sessions, each restores the first
-                                    // volume saved for that process ID.
-                                    simpleVolume.MasterVolume = vi.ToArray()[0].Volume;
+                                    // If one process has several sessions, each takes back the next
+                                    // volume saved for that process ID, in the order they were ducked.
+                                    VolumeInfo saved = vi.First();
+                                    _ProcessList.Remove(saved);
+                                    simpleVolume.MasterVolume = saved.Volume;
                                 }
                                 else
                                 {

@@ -54,13 +54,17 @@ namespace YSRCallPatient.Class
             if (!CheckDBConnection()) throw new ApplicationException("DB Connection is failed");
 
             #region cmd
-            OdbcCommand dCmd = YsrConn.CreateCommand();
-            dCmd.CommandText = aQuery;
-
-            OdbcDataAdapter dda = new OdbcDataAdapter(dCmd);
             DataTable dt = new DataTable();
 
-            dda.Fill(dt);
+            using (OdbcCommand dCmd = YsrConn.CreateCommand())
+            {
+                dCmd.CommandText = aQuery;
+
+                using (OdbcDataAdapter dda = new OdbcDataAdapter(dCmd))
+                {
+                    dda.Fill(dt);
+                }
+            }
             #endregion
 
             return dt;
@@ -96,14 +100,12 @@ namespace YSRCallPatient.Class
             }
             catch (OdbcException oe)
             {
-                // The message text is passed as the caption argument, so the box shows the method
-                // tag as its body.
-                MessageBox.Show("YSRConnect.YSRExecuteScalar#1", oe.Message);
+                MessageBox.Show(oe.Message, "YSRConnect.YSRExecuteScalar#1");
                 throw oe;
             }
             catch (Exception e)
             {
-                MessageBox.Show("YSRConnect.YSRExecuteScalar#2", e.Message);
+                MessageBox.Show(e.Message, "YSRConnect.YSRExecuteScalar#2");
                 throw e;
             }
             return ret;
@@ -133,7 +135,7 @@ namespace YSRCallPatient.Class
             }
             catch (Exception e)
             {
-                MessageBox.Show("YSRConnect.YSRExecuteNonQuery", e.Message);
+                MessageBox.Show(e.Message, "YSRConnect.YSRExecuteNonQuery");
                 ret = false;
                 throw e;
             }
@@ -165,7 +167,7 @@ namespace YSRCallPatient.Class
             }
             catch (Exception e)
             {
-                MessageBox.Show("SetConnectionString", e.Message);
+                MessageBox.Show(e.Message, "SetConnectionString");
                 return false;
             }
         }
@@ -187,6 +189,8 @@ namespace YSRCallPatient.Class
                 // The connection object is created once and reopened on later calls, so ysrString
                 // changes are not picked up.
                 if (YsrConn == null) YsrConn = new OdbcConnection(ysrString);
+                // A broken connection must be closed before it can be opened again.
+                if (YsrConn.State == ConnectionState.Broken) YsrConn.Close();
 
                 YsrConn.Open();
                 result = (YsrConn.State == System.Data.ConnectionState.Open) ? true : false;
@@ -194,7 +198,7 @@ namespace YSRCallPatient.Class
             }
             catch (Exception e)
             {
-                MessageBox.Show("DBOpen", e.Message);
+                MessageBox.Show(e.Message, "DBOpen");
                 result = false;
                 throw e;
             }
@@ -229,7 +233,7 @@ namespace YSRCallPatient.Class
             }
             catch (Exception e)
             {
-                MessageBox.Show("CheckDBConnection", e.Message);
+                MessageBox.Show(e.Message, "CheckDBConnection");
                 result = false;
                 throw e;
             }

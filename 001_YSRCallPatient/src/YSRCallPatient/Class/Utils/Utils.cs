@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Text;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
@@ -23,7 +24,7 @@ namespace YSRCallPatient.Class.Utils
         private StringBuilder retValue;
 
         // 쓰기 함수를 임포트 한다.  
-        [DllImport("kernel32")]
+        [DllImport("kernel32", SetLastError = true)]
         private static extern bool WritePrivateProfileString(String lpAppName, String lpKeyName, String lpString, String lpFileName);
         // 읽기 함수를 임포트 한다.  
         [DllImport("kernel32")]
@@ -64,13 +65,12 @@ namespace YSRCallPatient.Class.Utils
         {
             try
             {
-                // The Win32 call reports failure by return value rather than an exception, so a
-                // failed write passes silently.
-                WritePrivateProfileString(Section, Ident, aValue, IniFileName);
+                // The Win32 call reports failure by return value rather than an exception.
+                if (!WritePrivateProfileString(Section, Ident, aValue, IniFileName)) throw new Win32Exception(Marshal.GetLastWin32Error());
             }
             catch (Exception ee)
             {
-                MessageBox.Show(this.ToString() + ".WriteString", ee.Message);
+                MessageBox.Show(ee.Message, this.ToString() + ".WriteString");
             }
         }
         #endregion
@@ -94,7 +94,7 @@ namespace YSRCallPatient.Class.Utils
             }
             catch (Exception ee)
             {
-                MessageBox.Show(this.ToString() + ".ReadString", ee.Message);
+                MessageBox.Show(ee.Message, this.ToString() + ".ReadString");
                 return Default;
             }
             return retValue.ToString();
@@ -118,7 +118,7 @@ namespace YSRCallPatient.Class.Utils
             }
             catch (Exception ee)
             {
-                MessageBox.Show(this.ToString() + ".ReadInteger", ee.Message);
+                MessageBox.Show(ee.Message, this.ToString() + ".ReadInteger");
                 return Default;
             }
         }
