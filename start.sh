@@ -5,7 +5,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 bash .ci/install
 dotnet build NorlaDor.sln -v q -nologo
-app=001_YSRCallPatient/bin/Debug/net48
+app=YSRCallPatient/bin/Debug/net48
 bash stubs/native/build.sh "$app"
 cp stubs/YSRComClass2/bin/Debug/net48/YSRComClass2.dll "$app/C:\\YSR2000\\exe\\YSRComClass2.dll"
 export LANG=ko_KR.EUC-KR WINDIR="${WINDIR:-$PWD/$app}"
