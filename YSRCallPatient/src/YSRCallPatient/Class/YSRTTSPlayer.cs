@@ -24,7 +24,7 @@ namespace YSRCallPatient.Class
         {
             // Play order: optional chime, then name syllables, then room clip; the chime is
             // inserted at index 0 afterwards.
-            List<string> li = new List<string>();
+            List<string> playList = new List<string>();
             string strRoomPath = "";
 
             // 이름 하나씩 읽기 위하여 글자 Substring 처리
@@ -43,16 +43,16 @@ namespace YSRCallPatient.Class
                             // Encoding.Default is the system ANSI code page; only characters that
                             // encode to exactly two bytes can map to a syllable clip, so
                             // single-byte characters are dropped.
-                            byte[] C1 = System.Text.Encoding.Default.GetBytes(Name.Substring(i, 1));
-                            if (C1.Length == 2)
+                            byte[] bytes = Encoding.Default.GetBytes(Name.Substring(i, 1));
+                            if (bytes.Length == 2)
                             {
-                                if (IsWanSung(C1[0], C1[1]) == true)
+                                if (IsWanSung(bytes[0], bytes[1]))
                                 {
                                     // Each syllable clip is named from its two-byte code, e.g.
                                     // bytes B0 A1 give "B0A" + "00" + "1" = "B0A001.WAV".
                                     strHan = GetWavFileName(Name[i].ToString());
                                     if (strHan != "")
-                                        li.Add(AppDomain.CurrentDomain.BaseDirectory + @"Wave\" + strHan + ".WAV");  // 글자 음성 파일
+                                        playList.Add(AppDomain.CurrentDomain.BaseDirectory + @"Wave\" + strHan + ".WAV");  // 글자 음성 파일
                                 }
                             }
                         }
@@ -71,14 +71,14 @@ namespace YSRCallPatient.Class
             if (!File.Exists(strRoomPath)) CreateTTSFile(Room);
             // The room path is added even when the download failed; PlayWav skips files that do
             // not exist.
-            li.Add(strRoomPath);
+            playList.Add(strRoomPath);
             #endregion
             #region 알림음 추가
             if (NotiWave != "")
-                li.Insert(0, NotiWave);
+                playList.Insert(0, NotiWave);
             #endregion
             #region 음성 안내(wav/mp3 확장자 구분)
-            foreach (string fileName in li)
+            foreach (string fileName in playList)
             {
                 FileInfo fi = new FileInfo(fileName);
                 // Any extension other than .WAV, including the chime, is decoded as MP3.
@@ -140,24 +140,24 @@ namespace YSRCallPatient.Class
         /// <summary>
         /// 음성 파일 생성 호실
         /// </summary>
-        /// <param name="Commnet">음성 안내 WAV 파일 생성</param>
-        private void CreateTTSFile(string Commnet)
+        /// <param name="Comment">음성 안내 WAV 파일 생성</param>
+        private void CreateTTSFile(string Comment)
         {
             // The target path must match the one built in PlaySound, or the cached clip will never
             // be found.
-            string filename = AppDomain.CurrentDomain.BaseDirectory + @"Wave\" + Commnet + ".WAV";
+            string filename = AppDomain.CurrentDomain.BaseDirectory + @"Wave\" + Comment + ".WAV";
             try
             {
-                TTSServices s = new TTSServices();
+                TTSServices ttsService = new TTSServices();
                 // Any service or file error is swallowed, so a failed download only makes the room
                 // clip silent.
-                byte[] B = s.DownloadSpeechStream("", Commnet);
-                if (B != null)
+                byte[] speech = ttsService.DownloadSpeechStream("", Comment);
+                if (speech != null)
                 {
                     // OpenOrCreate does not truncate; a file reached here does not exist, since
                     // PlaySound checks first.
-                    System.IO.FileStream fileStream = new FileStream(filename, FileMode.OpenOrCreate);
-                    fileStream.Write(B, 0, B.Length);
+                    FileStream fileStream = new FileStream(filename, FileMode.OpenOrCreate);
+                    fileStream.Write(speech, 0, speech.Length);
                     fileStream.Close();
                 }
             }
@@ -181,7 +181,7 @@ namespace YSRCallPatient.Class
                 // 0x30 or at least 0x80.
                 if (C0 > 0xa0 && C0 < 0xFF)
                 {
-                    if (C1 <= (byte)0x30 || C1 >= (byte)0x80)
+                    if (C1 <= 0x30 || C1 >= 0x80)
                     {
                         bRet = true;
                     }
@@ -203,27 +203,27 @@ namespace YSRCallPatient.Class
         {
             string WavFileName = string.Empty;
 
-            byte[] Temp = Encoding.Default.GetBytes(Hangul);
+            byte[] bytes = Encoding.Default.GetBytes(Hangul);
 
-            int HiCode = 0;
+            int nibble = 0;
 
             try
             {
-                for (int i = 0; i < Temp.Length; i++)
+                for (int i = 0; i < bytes.Length; i++)
                 {
                     // Each byte is written as two uppercase hex digits, high nibble first.
-                    HiCode = (Convert.ToInt32(Temp[i]) & 0xf0) >> 4;
+                    nibble = (bytes[i] & 0xf0) >> 4;
 
-                    if (HiCode < 10)
-                        WavFileName += Convert.ToChar(HiCode + Convert.ToInt32('0')).ToString();
+                    if (nibble < 10)
+                        WavFileName += Convert.ToChar(nibble + '0');
                     else
-                        WavFileName += Convert.ToChar(HiCode - 10 + Convert.ToInt32('A')).ToString();
+                        WavFileName += Convert.ToChar(nibble - 10 + 'A');
 
-                    HiCode = Convert.ToInt32(Temp[i]) & 0x0f;
-                    if (HiCode < 10)
-                        WavFileName += Convert.ToChar(HiCode + Convert.ToInt32('0')).ToString();
+                    nibble = bytes[i] & 0x0f;
+                    if (nibble < 10)
+                        WavFileName += Convert.ToChar(nibble + '0');
                     else
-                        WavFileName += Convert.ToChar(HiCode - 10 + Convert.ToInt32('A')).ToString();
+                        WavFileName += Convert.ToChar(nibble - 10 + 'A');
                 }
                 // Keeps the first three hex digits, inserts "00", then the fourth digit; fewer
                 // than four digits throws and returns "".
