@@ -37,8 +37,7 @@ namespace YSRCallPatient.Class
             using (OdbcCommand dCmd = YsrConn.CreateCommand())
             {
                 dCmd.CommandText = aQuery;
-                OdbcDataReader dRsData = dCmd.ExecuteReader();
-                return dRsData;
+                return dCmd.ExecuteReader();
             }
 
         }
@@ -193,7 +192,7 @@ namespace YSRCallPatient.Class
                 if (YsrConn.State == ConnectionState.Broken) YsrConn.Close();
 
                 YsrConn.Open();
-                result = (YsrConn.State == System.Data.ConnectionState.Open) ? true : false;
+                result = YsrConn.State == ConnectionState.Open;
 
             }
             catch (Exception e)
@@ -211,7 +210,7 @@ namespace YSRCallPatient.Class
         public static void DBClose()
         {
             // Throws NullReferenceException if no connection was ever opened.
-            if (YsrConn.State != System.Data.ConnectionState.Closed)
+            if (YsrConn.State != ConnectionState.Closed)
             {
                 YsrConn.Close();
             }
@@ -227,7 +226,7 @@ namespace YSRCallPatient.Class
             try
             {
                 // ysrConn 객체 Null처리
-                if (YsrConn != null && YsrConn.State == System.Data.ConnectionState.Open) result = true;
+                if (YsrConn != null && YsrConn.State == ConnectionState.Open) result = true;
                 else result = DBOpen();
 
             }
