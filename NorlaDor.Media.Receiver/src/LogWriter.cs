@@ -94,7 +94,7 @@ namespace NorlaDor.Media.Receiver
 
 
                 FileMode mode = FileMode.Create;
-                if (System.IO.File.Exists(LogFilePath))
+                if (File.Exists(LogFilePath))
                 { mode = FileMode.Append; }
 
                 using (FileStream fileStream = File.Open(LogFilePath, mode, FileAccess.Write))

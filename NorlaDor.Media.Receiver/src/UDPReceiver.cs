@@ -53,7 +53,7 @@ namespace NorlaDor.Media.Receiver
         /// <summary>
         /// 로거
         /// </summary>
-        private ILogger Loger = null;
+        private ILogger Logger = null;
 
         private bool Working = true;
         #endregion
@@ -76,7 +76,7 @@ namespace NorlaDor.Media.Receiver
             DequeueThread.Priority = ThreadPriority.Highest;
 
 
-            Loger = new Logger();
+            Logger = new Logger();
             //소켓 처리
             StartListening();
 
@@ -160,7 +160,7 @@ namespace NorlaDor.Media.Receiver
                     }
                     catch (Exception ex)
                     {
-                        Loger.ErrorLog(string.Format("Exception : {0}", ex.Message));
+                        Logger.ErrorLog(string.Format("Exception : {0}", ex.Message));
                     }
                 }
             })).Start();
@@ -213,7 +213,7 @@ namespace NorlaDor.Media.Receiver
                         }
                         catch (Exception ex)
                         {
-                            Loger.ErrorLog(string.Format("Exception : {0}", ex.Message));
+                            Logger.ErrorLog(string.Format("Exception : {0}", ex.Message));
                         }
                     }
                 }
@@ -233,15 +233,15 @@ namespace NorlaDor.Media.Receiver
         {
             ZipFile zip = ZipFile.Read(new MemoryStream(bytes));
             MemoryStream ms = new MemoryStream();
-            string fileName = string.Empty;
+            string message = string.Empty;
             foreach (ZipEntry zen in zip.Entries)
             {
                 ms.SetLength(0);
                 zen.Extract(ms);
-                fileName += Encoding.UTF8.GetString(ms.ToArray());
+                message += Encoding.UTF8.GetString(ms.ToArray());
             }
 
-            return fileName;
+            return message;
         }
 
         private static void CopyStream(Stream src, Stream dest)
@@ -272,18 +272,18 @@ namespace NorlaDor.Media.Receiver
                     IPEndPoint LocalEP = new IPEndPoint(IPAddress.Any, UDP_PORT_NUMBER);
 
                     //EndRecevie를 통해 server가 보낸 데이터를 받습니다.
-                    Byte[] receviceBytes = UDPListener.EndReceive(ar, ref LocalEP);
+                    Byte[] receivedBytes = UDPListener.EndReceive(ar, ref LocalEP);
 
                     lock (this)
                     {
                         //버퍼에 넣기
-                        this.ReceiveBuff.Enqueue(receviceBytes);
+                        this.ReceiveBuff.Enqueue(receivedBytes);
                     }
 
                     StartListening();
 
                     #region Zip바이트를 txt 바이트로 변환
-                    string text = DecompressMessage(receviceBytes);
+                    string text = DecompressMessage(receivedBytes);
                     RecvLog.Instance.WriteToLog(text);
                     #endregion
                 }
@@ -291,11 +291,11 @@ namespace NorlaDor.Media.Receiver
             catch (SocketException ex)
             {
                 //UDP Socket 예외 처리.
-                Loger.ErrorLog(string.Format("SocketException : {0}", ex.Message));
+                Logger.ErrorLog(string.Format("SocketException : {0}", ex.Message));
             }
             catch (Exception ex)
             {
-                Loger.ErrorLog(string.Format("Exception : {0}", ex.Message));
+                Logger.ErrorLog(string.Format("Exception : {0}", ex.Message));
             }
         }
         #endregion
@@ -335,7 +335,7 @@ namespace NorlaDor.Media.Receiver
             }
             catch (Exception ex)
             {
-                Loger.ErrorLog(string.Format("SendDataZipException : {0}", ex.Message));
+                Logger.ErrorLog(string.Format("SendDataZipException : {0}", ex.Message));
             }
             #endregion
 
@@ -351,7 +351,7 @@ namespace NorlaDor.Media.Receiver
 
 
                     //App.config 의 UDPSendAddress 로 전송 (병원 네트워크에서는 브로드캐스트 255.255.255.255)
-                    IPEndPoint LocalEP = new IPEndPoint(IPAddress.Parse(ConfigurationManager.AppSettings["UDPSendAddress"]), Port);
+                    IPEndPoint RemoteEP = new IPEndPoint(IPAddress.Parse(ConfigurationManager.AppSettings["UDPSendAddress"]), Port);
 
                     Byte[] SendBytes = ms.ToArray();
 
@@ -359,7 +359,7 @@ namespace NorlaDor.Media.Receiver
 
                     Thread.Sleep(RND.Next(1000));
 
-                    UDPSender.Send(SendBytes, SendBytes.Length, LocalEP);
+                    UDPSender.Send(SendBytes, SendBytes.Length, RemoteEP);
 
                     Thread.Sleep(1000);
 
@@ -369,7 +369,7 @@ namespace NorlaDor.Media.Receiver
             }
             catch (Exception ex)
             {
-                Loger.ErrorLog(string.Format("UdpClientSendException : {0}", ex.Message));
+                Logger.ErrorLog(string.Format("UdpClientSendException : {0}", ex.Message));
             }
 
         }
